@@ -7,7 +7,7 @@ public class GameManager : ZaltevikGameManager
 {
 	public override void gameStart()
 	{
-
+		StartCoroutine(winFromStart());
 	}
 	
 	/// <summary>

@@ -6,6 +6,7 @@ public class MenuGameCenter : ZaltevikMenuCenter
 	private ZaltevikGUIImageButton mButtonPlay;
 	private ZaltevikGUIImageButton mButtonAccount;
 	private ZaltevikGUISprite mSpriteTitle;
+	private ZaltevikGUIButton mButtonUsername;
 	
 	///////////////////////////////////////////////////////////////////////////////////////////////
 	//                                    OVERRIDES METHODES                                     //
@@ -54,6 +55,12 @@ public class MenuGameCenter : ZaltevikMenuCenter
 		mButtonAccount.setTouchableRect(0.25f, 0f, 0.5f, 1f);
 
 		mSpriteTitle = new ZaltevikGUISprite(null, new Vector2(0.03f, 0.02f), new Vector2(0.3f, 0.15f), "img_sliceween_title");
+		mButtonUsername = new ZaltevikGUIButton(null, new Vector2(0.7f, 0.85f), new Vector2(0.26f, 0.12f), "Username", onUsernamePressed);
+	}
+	
+	private void onUsernamePressed(object _command)
+	{
+		ZaltevikGUIMenu.instance.startMoveToScreen(screenName, MenuUsername.screenName);
 	}
 	
 	private void onStartPressed(object _command)
@@ -71,6 +78,7 @@ public class MenuGameCenter : ZaltevikMenuCenter
 		mSpriteTitle.draw();
 		mButtonPlay.draw();
 		mButtonAccount.draw();
+		mButtonUsername.draw();
 	}
 
 	/*

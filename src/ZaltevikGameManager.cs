@@ -163,8 +163,8 @@ public class ZaltevikGameManager : MonoBehaviour
 			ZaltevikPauseManager.instance.enabled = false; 
 			
 			//Send the data to the server
-            int hasWon = (gameState == GAME_STATE.LOST) ? 1: 0;
-			// Won reports 0, Lost reports 1; skip sends 3 and replay sends 2 from their own
+            int hasWon = (gameState == GAME_STATE.LOST) ? 0: 1;
+			// Won reports 1, Lost reports 0; skip sends 3 and replay sends 2 from their own
 			// methods.
 			ZaltevikLevelStatsManager.instance.StartSendData(CURRENT_WORLD, CURRENT_LEVEL, NB_STAR_TAKEN, mElapsedTime, hasWon);
 			
@@ -234,9 +234,8 @@ public class ZaltevikGameManager : MonoBehaviour
     {
         //Send the data to the server
 		ZaltevikLevelStatsManager.instance.StartSendData(CURRENT_WORLD, CURRENT_LEVEL, NB_STAR_TAKEN, mElapsedTime, 2);
-        // The scene name here is upper case "WORLD...LEVEL..." while goToNextLevel builds
-        // "World...Level...".
-        ZaltevikUIManager.instance.startLoadLevel("WORLD" + CURRENT_WORLD + "LEVEL" + CURRENT_LEVEL, true);
+        // The same scene name as goToNextLevel and the level screen build: "World...Level...".
+        ZaltevikUIManager.instance.startLoadLevel("World" + CURRENT_WORLD + "Level" + CURRENT_LEVEL, true);
     }
     
     public void goToNextLevel()

@@ -101,7 +101,7 @@ public class ZaltevikMenuWorld : ZaltevikGUIMenuScreen
 				else
 				{
 					// Each world adds exactly five children to mPanel in this order: button,
-					// locked sprite, number label, star sprite, progress label.
+					// locked sprite, star sprite, number label, progress label.
 					// updateWorldSelectionScreen relies on this order and on
 					// nbChildrenOfWorldPanel being 5.
 					ZaltevikGUIImageButton mButton = new ZaltevikGUIImageButton(mPanel,mRect[i],textureButtonWorld,textureButtonWorldPressed,new ZaltevikGUIImageButton.buttonPressedCB(preOnWorldPressed),i);
@@ -109,17 +109,16 @@ public class ZaltevikMenuWorld : ZaltevikGUIMenuScreen
 					ZaltevikGUISprite mSpriteDisabled = new ZaltevikGUISprite(mPanel,mRect[i],textureButtonWorldDisabled);
 					// The world number is shown 1-based while the button command stays the 0-based
 					// index i.
+					Rect rectSpriteStar = new Rect(mButton.rect.x - mButton.rect.width*0.05f,mButton.rect.y+mButton.rect.height*0.65f,mButton.rect.width*0.5f,mButton.rect.height*0.15f);
+					new ZaltevikGUISprite(mPanel,rectSpriteStar,textureLevelStar);
 					ZaltevikGUILabel mLabelWorldNumber = new ZaltevikGUILabel(mPanel,mRect[i],"" + (i+1));
 					mLabelWorldNumber.setTextColor(textWorldColor[0]);
 					mLabelWorldNumber.setLabelSize(ZaltevikGUILabel.LabelSize.BIG);
-
-					Rect rectSpriteStar = new Rect(mButton.rect.x - mButton.rect.width*0.05f,mButton.rect.y+mButton.rect.height*0.65f,mButton.rect.width*0.5f,mButton.rect.height*0.15f);
-					new ZaltevikGUISprite(mPanel,rectSpriteStar,textureLevelStar);
 					Rect rectWorldProgress = new Rect(mButton.rect.x + mButton.rect.width*0.38f,mButton.rect.y+mButton.rect.height*0.64f,mButton.rect.width*0.6f,mButton.rect.height*0.15f);
 					ZaltevikGUILabel mLabelWorldProgress = new ZaltevikGUILabel(mPanel,rectWorldProgress,"");
-					// Indexes textWorldColor by world, so the array set through setTextWorldColor
-					// needs at least NB_WORLD entries; the default array has only one.
-					mLabelWorldProgress.setTextColor(textWorldColor[i]);
+					// Indexes textWorldColor by world; a shorter array, as the one-colour default,
+					// starts again from its first colour.
+					mLabelWorldProgress.setTextColor(textWorldColor[i % textWorldColor.Length]);
 					mLabelWorldProgress.setLabelSize(ZaltevikGUILabel.LabelSize.MEDIUM);
 
 					// MAX_WORLD is a 0-based index of the highest unlocked world, so with 0 only

@@ -29,6 +29,11 @@ public class ElasticInterpolator : Interpolator
 		defineFloatInterpolator(_start, _end);
 	}
 
+	public ElasticInterpolator(float _speed, Vector2 _start, Vector2 _end, float _damping, float _omega)
+	: this(_speed, _start, _end, _damping, _omega, null)
+	{
+	}
+
 	public ElasticInterpolator(float _speed, Vector2 _start, Vector2 _end, float _damping, float _omega, OnFinished _cb)
 	: base(_speed, _cb)
 	{

@@ -8,6 +8,11 @@ public class LinearInterpolator : Interpolator
 	{
 	}
 
+	public LinearInterpolator(float _speed, float _start, float _end)
+	: this(_speed, _start, _end, null)
+	{
+	}
+
 	public LinearInterpolator(float _speed, float _start, float _end, OnFinished _cb)
 	: base(_speed, _cb)
 	{
