@@ -9,13 +9,14 @@ public static class Scenes
 
 	public static void Register()
 	{
-		Runner.RegisterScene("MainMenu", BuildMainMenu);
+		Runner.RegisterScene("MainMenu", () => BuildMainMenu(typeof(MenuWorld)));
 		for (int w = 1; w <= ZaltevikGameManager.NB_WORLD; w++)
 			for (int l = 1; l <= ZaltevikGameManager.NB_LEVEL_PER_WORLD; l++)
-				Runner.RegisterScene("World" + w + "Level" + l, BuildLevel);
+				Runner.RegisterScene("World" + w + "Level" + l, () => BuildLevel(typeof(GameGUIManager)));
 	}
 
-	public static void BuildMainMenu()
+	/// <summary>The menu, with the game's world screen or another (the framework's default).</summary>
+	public static void BuildMainMenu(System.Type _worldScreen)
 	{
 		GameObject ui = new GameObject("UIManager");
 		ui.AddComponent<ZaltevikUIManager>();
@@ -27,13 +28,14 @@ public static class Scenes
 		// The level screen starts before the centre screen, which clears jumpToLevel.
 		GameObject menu = new GameObject("Menu");
 		menu.AddComponent<ZaltevikGUIMenu>().background = ZaltevikGUIUtil.loadTexture("img_menu_background");
-		menu.AddComponent<MenuWorld>();
+		menu.AddComponent(_worldScreen);
 		menu.AddComponent<MenuLevel>();
 		menu.AddComponent<MenuUsername>();
 		menu.AddComponent<MenuGameCenter>();
 	}
 
-	public static void BuildLevel()
+	/// <summary>A level, with the game's in-game GUI or another (the framework's defaults).</summary>
+	public static void BuildLevel(System.Type _guiManager)
 	{
 		GameObject camera = new GameObject("Main Camera");
 		camera.transform.position = new Vector3(0, 0, -20);
@@ -69,7 +71,7 @@ public static class Scenes
 
 		GameObject manager = new GameObject("GameManager");
 		manager.AddComponent<GameManager>();
-		manager.AddComponent<GameGUIManager>();
+		manager.AddComponent(_guiManager);
 		new GameObject("CutterInit").AddComponent<InitCalnelixCutter>();
 
 		// A 2x2 square at the centre, across the preset cut from (-2.3,-2.7) to (2.6,3.1).

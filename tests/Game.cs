@@ -30,6 +30,10 @@ public abstract class GameTest
 			Runner.SetPlatform(RuntimePlatform.Android);
 			Scenes.Register();
 		}
+		// A new device, and servers that hold nothing from an earlier test.
+		Runner.ResetDevice();
+		GameServer.profiles.Clear();
+		GameServer.levelStats.Clear();
 		Environment.SetEnvironmentVariable("HTTP_PROXY", serverProxy);
 		Runner.SetScreen(1280, 720);
 		ZaltevikMenuLevel.jumpToLevel = false;
@@ -49,17 +53,24 @@ public abstract class GameTest
 		Runner.RunSeconds(3);
 	}
 
-	/// <summary>World 1 Level 1 through the menu, the frame after the level scene is built.</summary>
-	protected static void Level(Action _setup = null)
+	/// <summary>A level of world 1 through the menu (the _index-th open one), the frame after its scene is built.</summary>
+	protected static void Level(Action _setup = null, int _index = 0)
 	{
 		Menu(_setup);
 		Click("btn_play");
 		Runner.RunSeconds(2);
 		Click("btn_world_1");
 		Runner.RunSeconds(2);
-		Click("btn_level");
-		RunUntil(() => Application.loadedLevelName == "World1Level1");
+		Click("btn_level", _index);
+		RunUntil(() => Application.loadedLevelName == "World1Level" + (_index + 1));
+		Runner.deviceLog.Clear();
 		Runner.Step();
+	}
+
+	protected static void Win()
+	{
+		RunUntil(() => ZaltevikGameManager.gameMode == ZaltevikGameManager.GAME_MODE.FINISHED);
+		Runner.RunSeconds(3);
 	}
 
 	protected static void RunUntil(Func<bool> _condition, float _maxSeconds = 10)

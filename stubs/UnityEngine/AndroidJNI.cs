@@ -40,6 +40,9 @@ namespace UnityEngine
 
 		private static object get(IntPtr _handle) { return _handle == IntPtr.Zero ? null : sHandles[(int)_handle - 1]; }
 
+		/// <summary>For the Runner: a device on which no account has been created yet.</summary>
+		internal static void reset() { sAccountCreated = false; }
+
 		public static IntPtr FindClass(string _name) { return handle(_name); }
 		public static IntPtr GetMethodID(IntPtr _class, string _name, string _signature) { return handle(new string[] { _name, _signature }); }
 		public static IntPtr GetStaticFieldID(IntPtr _class, string _name, string _signature) { return handle(get(_class) + "." + _name); }

@@ -42,6 +42,8 @@ namespace UnityEngine
 
 		public static void SetScreen(int _width, int _height) { Screen.width = _width; Screen.height = _height; }
 		public static void SetPlatform(RuntimePlatform _platform) { Application.platform = _platform; }
+		/// <summary>The device as new: no account created on it.</summary>
+		public static void ResetDevice() { AndroidJNI.reset(); }
 		public static void RegisterScene(string _name, Action _build) { sScenes[_name] = _build; }
 		public static bool HasScene(string _name) { return sScenes.ContainsKey(_name); }
 
