@@ -41,7 +41,7 @@ public abstract class GameTest
 	}
 
 	/// <summary>The menu as at a start, from saved data that the setup writes.</summary>
-	protected static void Menu(Action _setup = null)
+	protected static void Menu(Action _setup = null, string _scene = "MainMenu")
 	{
 		// A slide cut by a scene load would leave the menu blocked.
 		RunUntil(() => !ZaltevikGUIMenu.inAction);
@@ -49,7 +49,7 @@ public abstract class GameTest
 		if (_setup != null) _setup();
 		Runner.deviceLog.Clear();
 		Runner.errors.Clear();
-		Runner.LoadScene("MainMenu");
+		Runner.LoadScene(_scene);
 		Runner.RunSeconds(3);
 	}
 

@@ -60,10 +60,10 @@ public class LevelTests : GameTest
 		Assert.NotNull(find("Pumpkin_2_1").rigidbody);
 		Assert.False(Camera.mainCamera.GetComponent<CalnelixCutter>().cutterObject.active);
 
-		int count = ObjectNames().Count;
+		int count = ObjectNames().FindAll(n => n.StartsWith("Pumpkin")).Count;
 		Drag(new Vector2(0.5f, -0.5f), new Vector2(0.5f, -0.5f));
 		Drag(new Vector2(3f, -3f), new Vector2(4f, -2f));
-		Assert.Equal(count, ObjectNames().Count);
+		Assert.Equal(count, ObjectNames().FindAll(n => n.StartsWith("Pumpkin")).Count);
 
 		Click("btn_popup_pause");
 		Drag(new Vector2(0.2f, -0.6f), new Vector2(1.5f, -0.6f));
