@@ -91,11 +91,7 @@ public class FrameworkTests : GameTest
 	public void DefaultWorldLayoutShowsAndUnlocksWorlds()
 	{
 		Runner.RegisterScene("DefaultMenu", () => Scenes.BuildMainMenu(typeof(ZaltevikMenuWorld)));
-		Menu(() =>
-		{
-			PlayerPrefs.SetInt("MAX_WORLD", 1);
-			PlayerPrefs.SetInt("WORLD1_NB_STAR", 7);
-		}, "DefaultMenu");
+		MenuIn("DefaultMenu", "MAX_WORLD", 1, "WORLD1_NB_STAR", 7);
 		Click("btn_play");
 		Runner.RunSeconds(2);
 

@@ -40,13 +40,15 @@ public abstract class GameTest
 		ZaltevikMenuWorld.jumpToWorld = false;
 	}
 
-	/// <summary>The menu as at a start, from saved data that the setup writes.</summary>
-	protected static void Menu(Action _setup = null, string _scene = "MainMenu")
+	/// <summary>The menu as at a start, from saved ints given as name, value pairs.</summary>
+	protected static void Menu(params object[] _prefs) { MenuIn("MainMenu", _prefs); }
+
+	protected static void MenuIn(string _scene, params object[] _prefs)
 	{
 		// A slide cut by a scene load would leave the menu blocked.
 		RunUntil(() => !ZaltevikGUIMenu.inAction);
 		PlayerPrefs.DeleteAll();
-		if (_setup != null) _setup();
+		for (int i = 0; i < _prefs.Length; i += 2) PlayerPrefs.SetInt((string)_prefs[i], (int)_prefs[i + 1]);
 		Runner.deviceLog.Clear();
 		Runner.errors.Clear();
 		Runner.LoadScene(_scene);
@@ -54,9 +56,11 @@ public abstract class GameTest
 	}
 
 	/// <summary>A level of world 1 through the menu (the _index-th open one), the frame after its scene is built.</summary>
-	protected static void Level(Action _setup = null, int _index = 0)
+	protected static void Level(params object[] _prefs) { LevelAt(0, _prefs); }
+
+	protected static void LevelAt(int _index, params object[] _prefs)
 	{
-		Menu(_setup);
+		Menu(_prefs);
 		Click("btn_play");
 		Runner.RunSeconds(2);
 		Click("btn_world_1");

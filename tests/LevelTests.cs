@@ -117,12 +117,7 @@ public class LevelTests : GameTest
 	[Fact]
 	public void WinSlidesThePopupInLightsItsStarsAndSavesProgress()
 	{
-		Level(() =>
-		{
-			PlayerPrefs.SetInt("WORLD1LEVEL1_NB_STAR", 1);
-			PlayerPrefs.SetInt("WORLD1_NB_STAR", 1);
-			PlayerPrefs.SetInt("GAME_NB_STAR", 43);
-		});
+		Level("WORLD1LEVEL1_NB_STAR", 1, "WORLD1_NB_STAR", 1, "GAME_NB_STAR", 43);
 		RunUntil(() => ZaltevikGameManager.gameMode == ZaltevikGameManager.GAME_MODE.FINISHED);
 		List<float> popupY = new List<float>();
 		float[] lit = new float[3];
@@ -151,7 +146,7 @@ public class LevelTests : GameTest
 		Assert.Equal("Yes! I've won at World 1 Level 1", ZaltevikConstants.MESSAGE_WIN);
 
 		// A world's last level unlocks the next world.
-		Level(() => PlayerPrefs.SetInt("WORLD1MAX_LEVEL", 19), 19);
+		LevelAt(19, "WORLD1MAX_LEVEL", 19);
 		Win();
 		Assert.Equal(ZaltevikGameManager.GAME_STATE.WON_WORLD, ZaltevikGameManager.gameState);
 		Assert.Equal(1, PlayerPrefs.GetInt("MAX_WORLD"));
@@ -208,7 +203,7 @@ public class LevelTests : GameTest
 		Assert.Equal(4, Shown("btn_level").Count);
 
 		// After a world's last level, next goes to the world screen.
-		Level(() => PlayerPrefs.SetInt("WORLD1MAX_LEVEL", 19), 19);
+		LevelAt(19, "WORLD1MAX_LEVEL", 19);
 		Win();
 		Click("btn_popup_next");
 		RunUntil(() => Application.loadedLevelName == "MainMenu");

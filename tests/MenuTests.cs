@@ -86,13 +86,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void PlayShowsTheWorldsUnlockedAndTheirStars()
 	{
-		Menu(() =>
-		{
-			PlayerPrefs.SetInt("MAX_WORLD", 1);
-			PlayerPrefs.SetInt("WORLD1_NB_STAR", 12);
-			PlayerPrefs.SetInt("WORLD2_NB_STAR", 5);
-			PlayerPrefs.SetInt("GAME_NB_STAR", 50);
-		});
+		Menu("MAX_WORLD", 1, "WORLD1_NB_STAR", 12, "WORLD2_NB_STAR", 5, "GAME_NB_STAR", 50);
 		Click("btn_play");
 		Runner.RunSeconds(2);
 
@@ -116,13 +110,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void AWorldShowsItsTwentyLevelsInReadingOrderWithTheirStars()
 	{
-		Menu(() =>
-		{
-			PlayerPrefs.SetInt("WORLD1MAX_LEVEL", 2);
-			PlayerPrefs.SetInt("WORLD1LEVEL1_NB_STAR", 3);
-			PlayerPrefs.SetInt("WORLD1LEVEL2_NB_STAR", 1);
-			PlayerPrefs.SetInt("WORLD1_NB_STAR", 4);
-		});
+		Menu("WORLD1MAX_LEVEL", 2, "WORLD1LEVEL1_NB_STAR", 3, "WORLD1LEVEL2_NB_STAR", 1, "WORLD1_NB_STAR", 4);
 		Click("btn_play");
 		Runner.RunSeconds(2);
 		Click("btn_world_1");

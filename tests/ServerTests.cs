@@ -24,13 +24,7 @@ public class ServerTests : GameTest
 	[Fact]
 	public void ProfileSyncTakesBetterStarsFromTheServerAndSendsBetterLocalOnes()
 	{
-		Menu(() =>
-		{
-			PlayerPrefs.SetInt("WORLD1LEVEL1_NB_STAR", 2);
-			PlayerPrefs.SetInt("WORLD1_NB_STAR", 2);
-			PlayerPrefs.SetInt("GAME_NB_STAR", 2);
-			PlayerPrefs.SetInt("WORLD1MAX_LEVEL", 1);
-		});
+		Menu("WORLD1LEVEL1_NB_STAR", 2, "WORLD1_NB_STAR", 2, "GAME_NB_STAR", 2, "WORLD1MAX_LEVEL", 1);
 		int[][] server = new int[4][];
 		for (int w = 0; w < 4; w++) server[w] = new int[20];
 		server[0][0] = 1;
