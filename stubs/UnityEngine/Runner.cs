@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -156,14 +157,8 @@ namespace UnityEngine
 				invoke(mb, "OnGUI");
 				layers.Add(new KeyValuePair<int, List<DrawItem>>(GUI.depth, GUI.sItems));
 			}
-			List<KeyValuePair<int, List<DrawItem>>> ordered = new List<KeyValuePair<int, List<DrawItem>>>();
-			foreach (KeyValuePair<int, List<DrawItem>> layer in layers)
-			{
-				int i = ordered.FindIndex(l => l.Key < layer.Key);
-				ordered.Insert(i < 0 ? ordered.Count : i, layer);
-			}
 			lastFrame = new List<DrawItem>();
-			foreach (KeyValuePair<int, List<DrawItem>> layer in ordered) lastFrame.AddRange(layer.Value);
+			foreach (KeyValuePair<int, List<DrawItem>> layer in layers.OrderByDescending(l => l.Key)) lastFrame.AddRange(layer.Value);
 		}
 
 		private static MethodInfo findMethod(Type _type, string _name, int _argCount)
