@@ -53,8 +53,9 @@ public class MenuWorld : ZaltevikMenuWorld
 		
 		Texture2D tTex5 = ZaltevikGUIUtil.loadTexture("btn_world_coming_soon");
 
-		// The highest unlocked world; with no saved value it is 0 and every world shows as locked.
-		int maxWorld = PlayerPrefs.GetInt("MAX_WORLD", 0);
+		// The number of the highest unlocked world: MAX_WORLD is its 0-based index, so with no saved
+		// value world 1 is open.
+		int maxWorld = PlayerPrefs.GetInt("MAX_WORLD", 0) + 1;
 		
 		Vector2 pPosition = new Vector2(0f, 0.4f);
 		Vector2 pSize = new Vector2(1f, 0.6f);

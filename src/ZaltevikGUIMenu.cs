@@ -162,7 +162,7 @@ public class ZaltevikGUIMenu : MonoBehaviour
     	
     	if(Application.platform == RuntimePlatform.Android)
     	{
-			if(Input.GetKeyUp(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Escape))
+			if(Input.GetKeyUp(KeyCode.Escape))
 			{
 				// On Android, back at the origin screen asks to quit; elsewhere it returns to the
 				// previous screen.
@@ -209,6 +209,9 @@ public class ZaltevikGUIMenu : MonoBehaviour
 		// drawForever content is drawn without the slide offset or fade, on every screen
 		// regardless of opacity.
 		GUI.matrix = Matrix4x4.identity;
+		Color opaque = GUI.color;
+		opaque.a = 1.0f;
+		GUI.color = opaque;
 		
 		foreach(var s in screenDictionnary.Values)
 		{

@@ -115,7 +115,9 @@ public class ZaltevikStarScript : MonoBehaviour
 			hasStarBeenUsed = true;
 			// Stops the pulse loop first so it does not fight hideLensFlare over the brightness.
 			StopAllCoroutines();
-			StartCoroutine("hideLensFlare");
+			// A star set not to use a flare has none to hide.
+			if(mLensFlare != null)
+				StartCoroutine("hideLensFlare");
 			StartCoroutine(reduceStarOpacity());
 			
 			for(int i=0;i<gameObject.transform.GetChildCount();i++)

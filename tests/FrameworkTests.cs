@@ -15,6 +15,9 @@ public class FrameworkTests : GameTest
 		ZaltevikWrapper.getInstance().sendFeedback();
 		ZaltevikWrapper.getInstance().createBanner(ZaltevikWrapper.ANDROID_IAB_MRECT, ZaltevikWrapper.ANDROID_AD_TOP | ZaltevikWrapper.ANDROID_AD_CENTER_HORIZONTAL, 1, 2, 3, 4);
 		Assert.Equal(new string[] { "android: trackEvent(\"menu\", \"play\", \"world\", 5)", "android: sendEmail()", "android: sendFeedback()", "android: postCreateBanner(3, 49, 1, 2, 3, 4)" }, Runner.deviceLog);
+
+		// Its strings are freed after each call, so the device's local reference table never fills.
+		for (int i = 0; i < 200; i++) ZaltevikAnalyticsManager.instance.TrackEvent("menu", "play", "world", i);
 	}
 
 	[Fact]

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -101,10 +102,10 @@ public class LevelTests : GameTest
 		Assert.Empty(Shown("btn_pause_resume"));
 
 		Runner.Key(KeyCode.Escape);
-		Runner.Step();
+		Runner.RunFrames(2);
 		Assert.True(ZaltevikPauseManager.isPaused);
 		Runner.Key(KeyCode.Escape);
-		Runner.Step();
+		Runner.RunFrames(2);
 		Assert.False(ZaltevikPauseManager.isPaused);
 
 		Runner.SendApplicationPause(true);
@@ -180,8 +181,21 @@ public class LevelTests : GameTest
 		Assert.Equal(0, PlayerPrefs.GetInt("WORLD1LEVEL1_NB_STAR"));
 		Assert.Equal(1, PlayerPrefs.GetInt("WORLD1MAX_LEVEL"));
 
+		// Pressed mid-slide, a button with no pressed texture is drawn enlarged where it is.
 		Runner.Step();
-		Win();
+		RunUntil(() => Shown("btn_popup_next").Count > 0);
+		Func<float> nextBelowReplay = () =>
+		{
+			Rect next = Runner.lastFrame.Find(i => i.text == "btn_popup_next").rect, replay = Runner.lastFrame.Find(i => i.text == "btn_popup_replay").rect;
+			return next.y + next.height / 2 - (replay.y + replay.height / 2);
+		};
+		Rect shown = Shown("btn_popup_next")[0].rect;
+		Runner.Press(shown.x + shown.width / 2, Screen.height - (shown.y + shown.height / 2));
+		Runner.Step();
+		float pressedOffset = nextBelowReplay();
+		Runner.Release(0, 0);
+		Runner.RunSeconds(3);
+		Assert.Equal(nextBelowReplay(), pressedOffset, 1);
 		Click("btn_social_twitter");
 		Assert.Contains("android: shareOnTwitter(\"Yes! I've won at World 1 Level 2 playing Sliceween https://market.android.com/details?id=com.example.android.sliceween\")", Runner.deviceLog);
 		ZaltevikGameManager played = ZaltevikGameManager.instance;
@@ -234,6 +248,16 @@ public class LevelTests : GameTest
 		Assert.Equal(0f, star.renderer.material.color.a);
 		Assert.Equal(0f, star.transform.GetChild(0).GetComponent<LensFlare>().brightness);
 		Assert.Equal("img_level_star", Runner.lastFrame.FindAll(i => i.rect.y < 100 && i.text.StartsWith("img_level_star"))[0].text);
+
+		// A star set without a flare fades all the same.
+		GameObject plain = new GameObject("Star3");
+		plain.AddComponent<MeshRenderer>();
+		plain.AddComponent<AcceptingStar>().useFlare(false);
+		Runner.Step();
+		Runner.SendMessage(plain, "OnTriggerEnter", null);
+		Runner.RunSeconds(0.6f);
+		Assert.Equal(0f, plain.renderer.material.color.a);
+		Assert.Empty(Runner.errors);
 
 		// The scene's own star pulses between its brightnesses.
 		LensFlare flare = find("Star").transform.GetChild(0).GetComponent<LensFlare>();

@@ -198,8 +198,9 @@ public class MenuTests : GameTest
 		Assert.IsType<MenuGameCenter>(ZaltevikGUIMenu.instance.getCurrentScreen());
 		Assert.DoesNotContain("android: startExitPopUp()", Runner.deviceLog);
 
+		// Asked once for a press, which is down one frame and up the next.
 		Runner.Key(KeyCode.Escape);
-		Runner.Step();
-		Assert.Contains("android: startExitPopUp()", Runner.deviceLog);
+		Runner.RunFrames(3);
+		Assert.Single(Runner.deviceLog, "android: startExitPopUp()");
 	}
 }

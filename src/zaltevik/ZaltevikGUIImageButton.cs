@@ -240,6 +240,8 @@ public class ZaltevikGUIImageButton : ZaltevikGUIWidget {
 		rect.y = initialRect.y + nextValueY;
 		touchRect.x = initialTouchRect.x + nextValueX;
 		touchRect.y = initialTouchRect.y + nextValueY;
+		pressedRect.x = rect.x - (rect.width * 0.1f);
+		pressedRect.y = rect.y - (rect.height * 0.1f);
 	}
 
 }//end of class

@@ -301,6 +301,9 @@ namespace zaltevik{
 			parms[3].l = AndroidJNI.NewStringUTF(msg);
 				
 			AndroidJNI.CallVoidMethod(mCalnelixUnityPlayerActivityInstance, mShareFacebookMethodID, parms);
+			// The strings are local references, which nothing frees on the way back from Java.
+			for(int i = 0; i < parms.Length; i++)
+				AndroidJNI.DeleteLocalRef(parms[i].l);
 		}
 
 		public void shareOnTwitter(string msg){
@@ -313,6 +316,7 @@ namespace zaltevik{
 			parms[0].l = AndroidJNI.NewStringUTF(msg);
 				
 			AndroidJNI.CallVoidMethod(mCalnelixUnityPlayerActivityInstance, mShareTwitterMethodID, parms);
+			AndroidJNI.DeleteLocalRef(parms[0].l);
 		}
 		
 		public void sendEmail(){
@@ -353,6 +357,9 @@ namespace zaltevik{
 			parms[3].l = new System.IntPtr(val);
 				
 			AndroidJNI.CallVoidMethod(mCalnelixUnityPlayerActivityInstance, mTrackEventID, parms);
+			// The three strings are local references, which nothing frees on the way back from Java.
+			for(int i = 0; i < 3; i++)
+				AndroidJNI.DeleteLocalRef(parms[i].l);
 		}
 		
 		/// <summary>

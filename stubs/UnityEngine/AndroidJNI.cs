@@ -1,6 +1,7 @@
 // Stand-in for the device's Java side (not Android, not a JVM): the classes, static fields and
 // activity methods that ZaltevikWrapper looks up. Each call prints one "android:" line saying what
-// the device was asked. mUDID comes from $ANDROID_UDID, else a fixed test id.
+// the device was asked. Like a device, it aborts past 512 live local references. mUDID comes from
+// $ANDROID_UDID, else a fixed test id.
 using System;
 using System.Collections.Generic;
 
@@ -31,6 +32,7 @@ namespace UnityEngine
 		/// <summary>Handles stand for classes, ids and strings: index + 1 in this table.</summary>
 		private static List<object> sHandles = new List<object>();
 		private static bool sAccountCreated;
+		private static int sLocalRefs;
 
 		private static IntPtr handle(object _value)
 		{
@@ -38,17 +40,25 @@ namespace UnityEngine
 			return new IntPtr(sHandles.Count);
 		}
 
+		/// <summary>Like a device's JNI, which aborts past 512 live local references.</summary>
+		private static IntPtr localRef(object _value)
+		{
+			if (++sLocalRefs > 512) throw new InvalidOperationException("JNI ERROR: local reference table overflow (max=512)");
+			return handle(_value);
+		}
+
 		private static object get(IntPtr _handle) { return _handle == IntPtr.Zero ? null : sHandles[(int)_handle - 1]; }
 
 		/// <summary>For the Runner: a device on which no account has been created yet.</summary>
 		internal static void reset() { sAccountCreated = false; }
 
-		public static IntPtr FindClass(string _name) { return handle(_name); }
+		public static IntPtr FindClass(string _name) { return localRef(_name); }
 		public static IntPtr GetMethodID(IntPtr _class, string _name, string _signature) { return handle(new string[] { _name, _signature }); }
 		public static IntPtr GetStaticFieldID(IntPtr _class, string _name, string _signature) { return handle(get(_class) + "." + _name); }
-		public static IntPtr NewStringUTF(string _text) { return handle(_text); }
+		public static IntPtr NewStringUTF(string _text) { return localRef(_text); }
+		public static void DeleteLocalRef(IntPtr _ref) { sLocalRefs--; }
 
-		public static IntPtr GetStaticObjectField(IntPtr _class, IntPtr _field) { return handle(ACTIVITY + " instance"); }
+		public static IntPtr GetStaticObjectField(IntPtr _class, IntPtr _field) { return localRef(ACTIVITY + " instance"); }
 
 		public static int GetStaticIntField(IntPtr _class, IntPtr _field)
 		{

@@ -89,6 +89,9 @@ namespace UnityEngine
 		internal static Queue<Touch> sEvents = new Queue<Touch>();
 		internal static List<KeyCode> sKeys = new List<KeyCode>();
 		private static List<KeyCode> sFrameKeys = new List<KeyCode>();
+		// A key is down for one frame and comes up the next, as a press on a device.
+		internal static List<KeyCode> sHeldKeys = new List<KeyCode>();
+		private static List<KeyCode> sFrameKeysUp = new List<KeyCode>();
 		private static Touch[] sTouches = new Touch[0];
 		private static bool sHeld;
 
@@ -98,7 +101,8 @@ namespace UnityEngine
 
 		internal static void beginFrame()
 		{
-			sFrameKeys = sKeys;
+			sFrameKeysUp = sHeldKeys;
+			sFrameKeys = sHeldKeys = sKeys;
 			sKeys = new List<KeyCode>();
 			if (sEvents.Count > 0)
 			{
@@ -117,6 +121,7 @@ namespace UnityEngine
 		internal static void endFrame()
 		{
 			sFrameKeys = new List<KeyCode>();
+			sFrameKeysUp = new List<KeyCode>();
 			sTouches = new Touch[0];
 		}
 
@@ -130,7 +135,7 @@ namespace UnityEngine
 		public static bool GetButtonUp(string _button) { return _button == "Fire1" && GetMouseButtonUp(0); }
 		public static bool GetButton(string _button) { return _button == "Fire1" && GetMouseButton(0); }
 		public static bool GetKeyDown(KeyCode _key) { return sFrameKeys.Contains(_key); }
-		public static bool GetKeyUp(KeyCode _key) { return sFrameKeys.Contains(_key); }
+		public static bool GetKeyUp(KeyCode _key) { return sFrameKeysUp.Contains(_key); }
 	}
 
 	/// <summary>Kept in a JSON file ($PLAYERPREFS_PATH, or playerprefs.json in the working folder), written on each change.</summary>

@@ -64,8 +64,8 @@ namespace UnityEngine
 		public static void Release(float _x, float _y) { Input.sEvents.Enqueue(new Touch(new Vector2(_x, _y), TouchPhase.Ended)); }
 		public static void Key(KeyCode _key) { Input.sKeys.Add(_key); }
 
-		/// <summary>True while pointer or key events wait for their frame.</summary>
-		public static bool HasPendingInput() { return Input.sEvents.Count > 0 || Input.sKeys.Count > 0; }
+		/// <summary>True while pointer or key events wait for their frame, a key's release included.</summary>
+		public static bool HasPendingInput() { return Input.sEvents.Count > 0 || Input.sKeys.Count > 0 || Input.sHeldKeys.Count > 0; }
 
 		public static void RunSeconds(float _seconds) { RunFrames((int)Math.Ceiling(_seconds / Time.STEP)); }
 
