@@ -60,10 +60,10 @@ public class HideHelpAnimation : MonoBehaviour {
 	{
 		for(int i = 0 ; i < this.transform.GetChildCount() ; i++)
 		{
-			Color _color = this.transform.GetChild(i).gameObject.renderer.material.color;
-			_color.a = _opacity;
+			Color color = this.transform.GetChild(i).gameObject.renderer.material.color;
+			color.a = _opacity;
 			
-			this.transform.GetChild(i).gameObject.transform.renderer.material.color = _color;
+			this.transform.GetChild(i).gameObject.transform.renderer.material.color = color;
 		}
 	}
 }

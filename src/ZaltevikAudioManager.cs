@@ -80,9 +80,9 @@ public class ZaltevikAudioManager : MonoBehaviour {
 		go.transform.position = transform.position;
 		go.transform.parent = transform;
 		AudioSource audioSource = go.AddComponent<AudioSource>();
-		AudioClip lengthOfSound = listSound[_name];
+		AudioClip clip = listSound[_name];
 		
-		audioSource.clip = lengthOfSound;
+		audioSource.clip = clip;
 		audioSource.volume = _volume;
 		audioSource.playOnAwake = false;
 		
@@ -92,7 +92,7 @@ public class ZaltevikAudioManager : MonoBehaviour {
 			case SOUND_TYPE.NORMAL:
 				go.name += "_sound_normal";
 				audioSource.mute = !soundEnabled;
-				Destroy(audioSource.gameObject, lengthOfSound.length);
+				Destroy(audioSource.gameObject, clip.length);
 				break;
 			case SOUND_TYPE.LOOP:
 				go.name += "_sound_loop";
@@ -116,7 +116,7 @@ public class ZaltevikAudioManager : MonoBehaviour {
 				if(getSoundFromName(go, SOUND_TYPE.INTERRUPTABLE, _name) != null){
 					Destroy(getSoundFromName(go, SOUND_TYPE.INTERRUPTABLE, _name));
 				}
-				Destroy(audioSource.gameObject, lengthOfSound.length);
+				Destroy(audioSource.gameObject, clip.length);
 				break;
 		}
 		

@@ -125,10 +125,10 @@ public class ZaltevikGameGUIManager : MonoBehaviour
 		textureGameButtonReplayPressed = ZaltevikGUIUtil.loadTexture(_replayButtonPressed);
 	}
 	
-	protected virtual void setTexturePopupGameButtons(string _homeButton, string _homeButtonReplay, string _replayButton, string _replayButtonPressed, string _nextButton, string _nextButtonPressed)
+	protected virtual void setTexturePopupGameButtons(string _homeButton, string _homeButtonPressed, string _replayButton, string _replayButtonPressed, string _nextButton, string _nextButtonPressed)
 	{
 		texturePopupButtonHome = ZaltevikGUIUtil.loadTexture(_homeButton);
-		texturePopupButtonHomePressed = ZaltevikGUIUtil.loadTexture(_homeButtonReplay);
+		texturePopupButtonHomePressed = ZaltevikGUIUtil.loadTexture(_homeButtonPressed);
 		
 		
 		texturePopupButtonReplay = ZaltevikGUIUtil.loadTexture(_replayButton);
@@ -368,7 +368,7 @@ public class ZaltevikGameGUIManager : MonoBehaviour
 		{
 			float widthGameButtons = 0.15f;
 			float heightGameButtons = 0.15f;
-			float heigthTopStars = heightGameButtons;
+			float heightTopStars = heightGameButtons;
 			
 			Vector2 posResume = new Vector2(0.5f,0f);
 			Vector2 posReplay = new Vector2(0f,0f);
@@ -380,7 +380,7 @@ public class ZaltevikGameGUIManager : MonoBehaviour
 			{
 				widthGameButtons = 0.08f;
 				heightGameButtons = 0.3f;
-				heigthTopStars *= 0.7f;
+				heightTopStars *= 0.7f;
 				
 				posResume = new Vector2(0f,0f);
 				posReplay = new Vector2(0f,0.5f);
@@ -399,7 +399,7 @@ public class ZaltevikGameGUIManager : MonoBehaviour
 			// The stars sit 0.2 to the left of the game buttons and are 0.18 wide. Horizontal
 			// layout gives x = 0.64 and height 0.15. Vertical layout gives x = 0.71 and height
 			// 0.105, from 0.15 * 0.7.
-			mPanelTopStars = new ZaltevikGUIPanel(null,new Vector2(1.0f - widthGameButtons - 0.2f - 0.01f,0.01f),new Vector2(0.18f,heigthTopStars));
+			mPanelTopStars = new ZaltevikGUIPanel(null,new Vector2(1.0f - widthGameButtons - 0.2f - 0.01f,0.01f),new Vector2(0.18f,heightTopStars));
 			Rect[] rectStars = ZaltevikGUIUtil.RectQuadrillageInRect(mPanelTopStars.rect, 1, 3, 0);
 			
 			for(int i = 0; i < rectStars.Length; ++i)
@@ -644,22 +644,22 @@ public class ZaltevikGameGUIManager : MonoBehaviour
 	/// </summary>
 	IEnumerator displayStarTexture(int currentStar)
 	{
-		ArrayList mSpriteTopStars = mPanelTopStars.getChildren();
+		ArrayList spriteTopStars = mPanelTopStars.getChildren();
 
 		Interpolator interpo = new LinearInterpolator(0.3f,1.0f,0.2f,null);
 
 		while(!interpo.isFinished())
 		{
-			((ZaltevikGUISprite)mSpriteTopStars[currentStar]).setOpacity(interpo.getValueAsFloat());
+			((ZaltevikGUISprite)spriteTopStars[currentStar]).setOpacity(interpo.getValueAsFloat());
 			yield return 0;
 		}
 
-		((ZaltevikGUISprite)mSpriteTopStars[currentStar]).setTexture(textureLevelStar);
+		((ZaltevikGUISprite)spriteTopStars[currentStar]).setTexture(textureLevelStar);
 
 		interpo = new LinearInterpolator(0.3f, 0.2f,1.0f,null);
 		while(!interpo.isFinished())
 		{
-			((ZaltevikGUISprite)mSpriteTopStars[currentStar]).setOpacity(interpo.getValueAsFloat());
+			((ZaltevikGUISprite)spriteTopStars[currentStar]).setOpacity(interpo.getValueAsFloat());
 			yield return 0;
 		}
 	}

@@ -7,20 +7,20 @@ public class ZaltevikLevelStatsManager : MonoBehaviour
 	string gameCode;
 	
 	#region Singleton pattern
-	private static ZaltevikLevelStatsManager an_Instance = null;
+	private static ZaltevikLevelStatsManager ls_Instance = null;
 	public static ZaltevikLevelStatsManager instance {
 		get {
-			if (an_Instance == null) {
-				an_Instance = FindObjectOfType(typeof(ZaltevikLevelStatsManager)) as ZaltevikLevelStatsManager;
-				if (an_Instance == null) {
+			if (ls_Instance == null) {
+				ls_Instance = FindObjectOfType(typeof(ZaltevikLevelStatsManager)) as ZaltevikLevelStatsManager;
+				if (ls_Instance == null) {
 					Util.showLog("Could not locate an ZaltevikLevelStatsManager object. Creating one...");
 					GameObject go = GameObject.Find("UIManager");
 					if(go == null)
 						go = new GameObject("ZaltevikLevelStatsManager");
-					an_Instance = go.AddComponent(typeof(ZaltevikLevelStatsManager)) as ZaltevikLevelStatsManager;
+					ls_Instance = go.AddComponent(typeof(ZaltevikLevelStatsManager)) as ZaltevikLevelStatsManager;
 				}
 			}
-			return an_Instance;
+			return ls_Instance;
 		}
 	}
 	#endregion

@@ -148,14 +148,14 @@ public class ZaltevikMenuLevel : ZaltevikGUIMenuScreen
       		levelStars[i] = new ZaltevikGUISprite[3];
 
 			//On creer les textes et les images pour ce panel.
-      		ZaltevikGUIImageButton tempLevel = new ZaltevikGUIImageButton(panelFils[i],
+      		ZaltevikGUIImageButton levelButton = new ZaltevikGUIImageButton(panelFils[i],
 		                            			Vector2.zero,
 												Vector2.one,
 				                            	textureButtonLevel,
 				                            	textureButtonLevelPressed,
 				                                new ZaltevikGUIImageButton.buttonPressedCB(this.preOnLevelPressed),
 				                                i);
-            tempLevel.setTouchableRect(0.2f, 0.05f, 0.6f, 0.9f);
+            levelButton.setTouchableRect(0.2f, 0.05f, 0.6f, 0.9f);
 			
       		ZaltevikGUISprite lockedRoot = new ZaltevikGUISprite(panelFils[i],
 		                            			Vector2.zero,
@@ -179,7 +179,7 @@ public class ZaltevikMenuLevel : ZaltevikGUIMenuScreen
                                                 
             // Every level starts locked until updateLevelSelectionScreen reads saved progress.
             lockedRoot.setVisible(true);
-            tempLevel.setVisible(false);
+            levelButton.setVisible(false);
             levelStars[i][0].setVisible(false);
             levelStars[i][1].setVisible(false);
             levelStars[i][2].setVisible(false);

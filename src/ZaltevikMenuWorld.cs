@@ -91,12 +91,12 @@ public class ZaltevikMenuWorld : ZaltevikGUIMenuScreen
 
 			mPanel = new ZaltevikGUIPanel(new Vector2(0.03f,0.12f),new Vector2(0.9f,0.7f));
 			// One row of NB_WORLD+1 cells; the extra last cell holds the coming-soon sprite.
-			Rect[] mRect = ZaltevikGUIUtil.RectQuadrillageInRect(new Rect(mPanel.rect.x + mPanel.rect.width*0.05f,mPanel.rect.y,mPanel.rect.width-mPanel.rect.width*0.1f,mPanel.rect.height),1,ZaltevikGameManager.NB_WORLD+1,0.02f);
-			for(int i=0;i<mRect.Length;i++)
+			Rect[] worldRects = ZaltevikGUIUtil.RectQuadrillageInRect(new Rect(mPanel.rect.x + mPanel.rect.width*0.05f,mPanel.rect.y,mPanel.rect.width-mPanel.rect.width*0.1f,mPanel.rect.height),1,ZaltevikGameManager.NB_WORLD+1,0.02f);
+			for(int i=0;i<worldRects.Length;i++)
 			{
-				if(i == mRect.Length-1)
+				if(i == worldRects.Length-1)
 				{
-					new ZaltevikGUISprite(mPanel,mRect[i],textureButtonWorldComingSoon);
+					new ZaltevikGUISprite(mPanel,worldRects[i],textureButtonWorldComingSoon);
 				}
 				else
 				{
@@ -104,34 +104,34 @@ public class ZaltevikMenuWorld : ZaltevikGUIMenuScreen
 					// locked sprite, star sprite, number label, progress label.
 					// updateWorldSelectionScreen relies on this order and on
 					// nbChildrenOfWorldPanel being 5.
-					ZaltevikGUIImageButton mButton = new ZaltevikGUIImageButton(mPanel,mRect[i],textureButtonWorld,textureButtonWorldPressed,new ZaltevikGUIImageButton.buttonPressedCB(preOnWorldPressed),i);
-					mButton.setTouchableRect(0.14f,0.32f,0.73f,0.37f);
-					ZaltevikGUISprite mSpriteDisabled = new ZaltevikGUISprite(mPanel,mRect[i],textureButtonWorldDisabled);
+					ZaltevikGUIImageButton button = new ZaltevikGUIImageButton(mPanel,worldRects[i],textureButtonWorld,textureButtonWorldPressed,new ZaltevikGUIImageButton.buttonPressedCB(preOnWorldPressed),i);
+					button.setTouchableRect(0.14f,0.32f,0.73f,0.37f);
+					ZaltevikGUISprite spriteDisabled = new ZaltevikGUISprite(mPanel,worldRects[i],textureButtonWorldDisabled);
 					// The world number is shown 1-based while the button command stays the 0-based
 					// index i.
-					Rect rectSpriteStar = new Rect(mButton.rect.x - mButton.rect.width*0.05f,mButton.rect.y+mButton.rect.height*0.65f,mButton.rect.width*0.5f,mButton.rect.height*0.15f);
+					Rect rectSpriteStar = new Rect(button.rect.x - button.rect.width*0.05f,button.rect.y+button.rect.height*0.65f,button.rect.width*0.5f,button.rect.height*0.15f);
 					new ZaltevikGUISprite(mPanel,rectSpriteStar,textureLevelStar);
-					ZaltevikGUILabel mLabelWorldNumber = new ZaltevikGUILabel(mPanel,mRect[i],"" + (i+1));
-					mLabelWorldNumber.setTextColor(textWorldColor[0]);
-					mLabelWorldNumber.setLabelSize(ZaltevikGUILabel.LabelSize.BIG);
-					Rect rectWorldProgress = new Rect(mButton.rect.x + mButton.rect.width*0.38f,mButton.rect.y+mButton.rect.height*0.64f,mButton.rect.width*0.6f,mButton.rect.height*0.15f);
-					ZaltevikGUILabel mLabelWorldProgress = new ZaltevikGUILabel(mPanel,rectWorldProgress,"");
+					ZaltevikGUILabel labelWorldNumber = new ZaltevikGUILabel(mPanel,worldRects[i],"" + (i+1));
+					labelWorldNumber.setTextColor(textWorldColor[0]);
+					labelWorldNumber.setLabelSize(ZaltevikGUILabel.LabelSize.BIG);
+					Rect rectWorldProgress = new Rect(button.rect.x + button.rect.width*0.38f,button.rect.y+button.rect.height*0.64f,button.rect.width*0.6f,button.rect.height*0.15f);
+					ZaltevikGUILabel labelWorldProgress = new ZaltevikGUILabel(mPanel,rectWorldProgress,"");
 					// Indexes textWorldColor by world; a shorter array, as the one-colour default,
 					// starts again from its first colour.
-					mLabelWorldProgress.setTextColor(textWorldColor[i % textWorldColor.Length]);
-					mLabelWorldProgress.setLabelSize(ZaltevikGUILabel.LabelSize.MEDIUM);
+					labelWorldProgress.setTextColor(textWorldColor[i % textWorldColor.Length]);
+					labelWorldProgress.setLabelSize(ZaltevikGUILabel.LabelSize.MEDIUM);
 
 					// MAX_WORLD is a 0-based index of the highest unlocked world, so with 0 only
 					// the first world is playable.
 					if(i <= nbPlayerWorld)
 					{
-						mButton.setVisible(true);
-						mSpriteDisabled.setVisible(false);
+						button.setVisible(true);
+						spriteDisabled.setVisible(false);
 					}
 					else
 					{
-						mButton.setVisible(false);
-						mSpriteDisabled.setVisible(true);
+						button.setVisible(false);
+						spriteDisabled.setVisible(true);
 					}
 				}
 			}

@@ -101,17 +101,17 @@ public class ZaltevikSocialManager : MonoBehaviour
 	private void shareOnFacebook(string _description, string _message)
 	{
 		// Fallback link for platforms other than Android and iPhone, where no store applies.
-		string _linkStore = "www.gamestudio.example";
+		string linkStore = "www.gamestudio.example";
 		
 		if (Application.platform == RuntimePlatform.Android) {
-			_linkStore = ZaltevikConstants.URL_LINK_MARKET;
+			linkStore = ZaltevikConstants.URL_LINK_MARKET;
 		} else if( Application.platform == RuntimePlatform.IPhonePlayer) {
-			_linkStore = ZaltevikConstants.URL_LINK_APPSTORE;
+			linkStore = ZaltevikConstants.URL_LINK_APPSTORE;
 		}
 
 		// The store link travels as its own argument here, while the message text built by the
 		// getters also ends with the same link.
-		ZaltevikWrapper.getInstance().shareOnFacebook(ZaltevikConstants.URL_FACEBOOK_IMAGE, _linkStore, _description, _message);
+		ZaltevikWrapper.getInstance().shareOnFacebook(ZaltevikConstants.URL_FACEBOOK_IMAGE, linkStore, _description, _message);
 	}
 	
 	private void shareOnTwitter(string _message)
@@ -133,15 +133,15 @@ public class ZaltevikSocialManager : MonoBehaviour
 	{
 		// Stays empty off Android and iPhone, so the text runs the game name straight into the
 		// link.
-		string _storeName = string.Empty;
+		string storeName = string.Empty;
 		
 		if (Application.platform == RuntimePlatform.Android) {
-			_storeName = " on the Android Market! ";
+			storeName = " on the Android Market! ";
 		} else if( Application.platform == RuntimePlatform.IPhonePlayer) {
-			_storeName = " on the Apple Store! ";
+			storeName = " on the Apple Store! ";
 		}
 				
-		return "You should try " + ZaltevikConstants.GAME_NAME + _storeName + getStoreLink();
+		return "You should try " + ZaltevikConstants.GAME_NAME + storeName + getStoreLink();
 	}
 	
 	private string getStoreLink()

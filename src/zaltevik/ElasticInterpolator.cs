@@ -13,7 +13,7 @@ public class ElasticInterpolator : Interpolator
 	/// <summary>
 	/// With this phase the sine is -1 at step 0, so the value starts at 0.
 	/// </summary>
-	private float phasis = -Mathf.PI / 2f;
+	private float phase = -Mathf.PI / 2f;
 	private float attenuation = 1;
 	private float deltaAttenuation = 0.005f;
 
@@ -59,7 +59,7 @@ public class ElasticInterpolator : Interpolator
 		attenuation = Mathf.Exp(-damping * step);
 		// Value = 1 + sin(omega*step - PI/2) * e^(-damping*step); it swings about 1 with a
 		// shrinking amplitude.
-		interpolatedValue = X0 * (1f + Mathf.Sin(omega * step + phasis) * attenuation);
+		interpolatedValue = X0 * (1f + Mathf.Sin(omega * step + phase) * attenuation);
 		// Below 0.005 attenuation the value snaps to exactly 1; this happens once damping*step
 		// passes about 5.3, e.g. step 1.06 with damping 5.
 		if (attenuation < deltaAttenuation)
