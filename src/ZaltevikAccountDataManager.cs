@@ -126,14 +126,14 @@ public class ZaltevikAccountDataManager : MonoBehaviour
 				
 				if(json.HasField("code") && json.GetField("code").n == 200)
 				{
-					// Each world field is a comma list read for exactly 20 levels; a shorter list
-					// throws in the loop below.
-					string[] world1 = json.GetField("world1").str.Split(',');;
-					string[] world2 = json.GetField("world2").str.Split(',');;
-					string[] world3 = json.GetField("world3").str.Split(',');;
-					string[] world4 = json.GetField("world4").str.Split(',');;
+					// Each world field is a comma list read for exactly NB_LEVEL_PER_WORLD levels; a shorter
+					// list throws in the loop below.
+					string[] world1 = json.GetField("world1").str.Split(',');
+					string[] world2 = json.GetField("world2").str.Split(',');
+					string[] world3 = json.GetField("world3").str.Split(',');
+					string[] world4 = json.GetField("world4").str.Split(',');
 					// Levels are 1-based, so index j maps to level j+1.
-					for(int j = 0; j < 20; j++)
+					for(int j = 0; j < ZaltevikGameManager.NB_LEVEL_PER_WORLD; j++)
 					{
 						updateData(1, j+1, Convert.ToInt16(world1[j]));
 						updateData(2, j+1, Convert.ToInt16(world2[j]));

@@ -191,8 +191,7 @@ public class ZaltevikGUIMenu : MonoBehaviour
 		{
 			if(s.getScreenOpacity() > 0.0f)
 			{
-				Color color = GUI.color;	
-				color = GUI.color;
+				Color color = GUI.color;
 				color.a = s.getScreenOpacity();
 				GUI.color = color;
 

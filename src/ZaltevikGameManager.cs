@@ -198,9 +198,8 @@ public class ZaltevikGameManager : MonoBehaviour
         // Only objects with a rigidbody are frozen; isKinematic stops physics from moving them.
         UnityEngine.Object[] objects = UnityEngine.Object.FindSceneObjectsOfType(typeof(GameObject));
         
-        foreach (UnityEngine.Object gameObject in objects)
+        foreach (GameObject currentObject in objects)
         {
-            GameObject currentObject = (GameObject)gameObject;
             if (currentObject.rigidbody)
             {
                 currentObject.rigidbody.isKinematic = true;

@@ -166,25 +166,25 @@ public class ZaltevikMenuWorld : ZaltevikGUIMenuScreen
 				// with 10 levels per world the label reads "x/30".
 				if((c/nbChildrenOfWorldPanel) <= nbPlayerWorld)
 				{
-					((ZaltevikGUIImageButton)listChildElem[c+c%nbChildrenOfWorldPanel]).setVisible(true);
+					((ZaltevikGUIImageButton)listChildElem[c]).setVisible(true);
 
-					((ZaltevikGUISprite)listChildElem[c+c%nbChildrenOfWorldPanel+1]).setVisible(false);
-					((ZaltevikGUISprite)listChildElem[c+c%nbChildrenOfWorldPanel+2]).setVisible(false);
-					((ZaltevikGUILabel)listChildElem[c+c%nbChildrenOfWorldPanel+3]).setVisible(false);
+					((ZaltevikGUISprite)listChildElem[c+1]).setVisible(false);
+					((ZaltevikGUISprite)listChildElem[c+2]).setVisible(false);
+					((ZaltevikGUILabel)listChildElem[c+3]).setVisible(false);
 
-					((ZaltevikGUILabel)listChildElem[c+c%nbChildrenOfWorldPanel+4]).setVisible(true);
-					((ZaltevikGUILabel)listChildElem[c+c%nbChildrenOfWorldPanel+4]).setText(PlayerPrefs.GetInt("WORLD"+(c/nbChildrenOfWorldPanel+1)+"_NB_STAR",0)+"/"+(ZaltevikGameManager.NB_LEVEL_PER_WORLD*3));
+					((ZaltevikGUILabel)listChildElem[c+4]).setVisible(true);
+					((ZaltevikGUILabel)listChildElem[c+4]).setText(PlayerPrefs.GetInt("WORLD"+(c/nbChildrenOfWorldPanel+1)+"_NB_STAR",0)+"/"+(ZaltevikGameManager.NB_LEVEL_PER_WORLD*3));
 				}
 				else
 				{
-					((ZaltevikGUIImageButton)listChildElem[c+c%nbChildrenOfWorldPanel]).setVisible(false);
+					((ZaltevikGUIImageButton)listChildElem[c]).setVisible(false);
 					
-					((ZaltevikGUISprite)listChildElem[c+c%nbChildrenOfWorldPanel+1]).setVisible(true);
-					((ZaltevikGUISprite)listChildElem[c+c%nbChildrenOfWorldPanel+2]).setVisible(true);
+					((ZaltevikGUISprite)listChildElem[c+1]).setVisible(true);
+					((ZaltevikGUISprite)listChildElem[c+2]).setVisible(true);
 
-					((ZaltevikGUILabel)listChildElem[c+c%nbChildrenOfWorldPanel+3]).setVisible(true);
-					((ZaltevikGUILabel)listChildElem[c+c%nbChildrenOfWorldPanel+3]).setText(""+ZaltevikGameManager.NB_STAR_TO_UNLOCK_WORLD*(c/nbChildrenOfWorldPanel));
-					((ZaltevikGUILabel)listChildElem[c+c%nbChildrenOfWorldPanel+4]).setVisible(false);
+					((ZaltevikGUILabel)listChildElem[c+3]).setVisible(true);
+					((ZaltevikGUILabel)listChildElem[c+3]).setText(""+ZaltevikGameManager.NB_STAR_TO_UNLOCK_WORLD*(c/nbChildrenOfWorldPanel));
+					((ZaltevikGUILabel)listChildElem[c+4]).setVisible(false);
 				}
 			}
 		}

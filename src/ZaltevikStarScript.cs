@@ -50,7 +50,7 @@ public class ZaltevikStarScript : MonoBehaviour
 	IEnumerator Start()
 	{
 		if(!renderer.material.HasProperty("_Color"))
-			Util.showLog("Your stars should have the shader Transparent/Diffuse", 1);
+			Util.showLog("Your stars should have the shader Transparent/Diffuse", Util.WARNING);
 
 		initLensFlare();
 		

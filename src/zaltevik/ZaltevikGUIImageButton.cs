@@ -116,16 +116,16 @@ public class ZaltevikGUIImageButton : ZaltevikGUIWidget {
 	//To set the touch area as image + 10 pixels: setTouchableRect(-10/image_width, -10/image_height, (image_width+20)/image_width, (image_height+20)/image_height)
 	public void setTouchableRect(float _x, float _y, float _w, float _h){
 		if(_x < 0 || _x > 1){
-			Util.showLog("setTouchableRect x need to be between 0 and 1", 1);
+			Util.showLog("setTouchableRect x need to be between 0 and 1", Util.WARNING);
 		}
 		if(_y < 0 || _y > 1){
-			Util.showLog("setTouchableRect y need to be between 0 and 1", 1);
+			Util.showLog("setTouchableRect y need to be between 0 and 1", Util.WARNING);
 		}
 		if(_w < 0 || _w > 1){
-			Util.showLog("setTouchableRect w need to be between 0 and 1", 1);
+			Util.showLog("setTouchableRect w need to be between 0 and 1", Util.WARNING);
 		}
 		if(_h < 0 || _h > 1){
-			Util.showLog("setTouchableRect h need to be between 0 and 1", 1);
+			Util.showLog("setTouchableRect h need to be between 0 and 1", Util.WARNING);
 		}
 		// Example: a rect at (50,50) of 200x100 with (0.25,0,0.5,1) gives a touch area
 		// (100,50,100,100).
@@ -207,7 +207,7 @@ public class ZaltevikGUIImageButton : ZaltevikGUIWidget {
 	private void simulateButtonClick(Vector2 position){
 		// A press that starts outside clears isPressed, so sliding onto the button later never
 		// activates it.
-		isPressed = isTouchInRect(position)?true:false;
+		isPressed = isTouchInRect(position);
 		simulateButtonMove(position);
 	}
 	private void simulateButtonMove(Vector2 position){

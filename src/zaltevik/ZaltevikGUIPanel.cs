@@ -8,7 +8,7 @@ namespace zaltevik{
 /// </summary>
 public class ZaltevikGUIPanel : ZaltevikGUIWidget {
 
-	private System.Collections.ArrayList children;
+	private ArrayList children;
 	/// <summary>
 	/// When true, a plain box with the caption "Panel" is drawn behind the children.
 	/// </summary>

@@ -127,39 +127,39 @@ namespace zaltevik{
 			// Recuperation des valeurs statiques de la class Admob (com.prilaro.android.library.thirdparty.admob.Admob)
 			System.IntPtr admobClass = AndroidJNI.FindClass("com/prilaro/android/library/thirdparty/admob/Admob");
 			fid = AndroidJNI.GetStaticFieldID(admobClass, "BANNER", "I");
-			ANDROID_BANNER = (int)AndroidJNI.GetStaticIntField(admobClass, fid);
+			ANDROID_BANNER = AndroidJNI.GetStaticIntField(admobClass, fid);
 				
 			fid = AndroidJNI.GetStaticFieldID(admobClass, "IAB_BANNER", "I");
-			ANDROID_IAB_BANNER = (int)AndroidJNI.GetStaticIntField(admobClass, fid);
+			ANDROID_IAB_BANNER = AndroidJNI.GetStaticIntField(admobClass, fid);
 				
 			fid = AndroidJNI.GetStaticFieldID(admobClass, "IAB_LEADERBOARD", "I");
-			ANDROID_IAB_LEADERBOARD = (int)AndroidJNI.GetStaticIntField(admobClass, fid);
+			ANDROID_IAB_LEADERBOARD = AndroidJNI.GetStaticIntField(admobClass, fid);
 				
 			fid = AndroidJNI.GetStaticFieldID(admobClass, "IAB_MRECT", "I");
-			ANDROID_IAB_MRECT = (int)AndroidJNI.GetStaticIntField(admobClass, fid);
+			ANDROID_IAB_MRECT = AndroidJNI.GetStaticIntField(admobClass, fid);
 				
 			// Recuperation des valeurs statiques de la class Gravity (android.view.Gravity)
 			System.IntPtr gravityClass = AndroidJNI.FindClass("android/view/Gravity");
 			fid = AndroidJNI.GetStaticFieldID(gravityClass, "BOTTOM", "I");
-			ANDROID_AD_BOTTOM = (int)AndroidJNI.GetStaticIntField(gravityClass, fid);
+			ANDROID_AD_BOTTOM = AndroidJNI.GetStaticIntField(gravityClass, fid);
 				
 			fid = AndroidJNI.GetStaticFieldID(gravityClass, "TOP", "I");
-			ANDROID_AD_TOP = (int)AndroidJNI.GetStaticIntField(gravityClass, fid);
+			ANDROID_AD_TOP = AndroidJNI.GetStaticIntField(gravityClass, fid);
 				
 			fid = AndroidJNI.GetStaticFieldID(gravityClass, "LEFT", "I");
-			ANDROID_AD_LEFT = (int)AndroidJNI.GetStaticIntField(gravityClass, fid);
+			ANDROID_AD_LEFT = AndroidJNI.GetStaticIntField(gravityClass, fid);
 				
 			fid = AndroidJNI.GetStaticFieldID(gravityClass, "RIGHT", "I");
-			ANDROID_AD_RIGHT = (int)AndroidJNI.GetStaticIntField(gravityClass, fid);
+			ANDROID_AD_RIGHT = AndroidJNI.GetStaticIntField(gravityClass, fid);
 				
 			fid = AndroidJNI.GetStaticFieldID(gravityClass, "CENTER", "I");
-			ANDROID_AD_CENTER = (int)AndroidJNI.GetStaticIntField(gravityClass, fid);
+			ANDROID_AD_CENTER = AndroidJNI.GetStaticIntField(gravityClass, fid);
 				
 			fid = AndroidJNI.GetStaticFieldID(gravityClass, "CENTER_HORIZONTAL", "I");
-			ANDROID_AD_CENTER_HORIZONTAL = (int)AndroidJNI.GetStaticIntField(gravityClass, fid);
+			ANDROID_AD_CENTER_HORIZONTAL = AndroidJNI.GetStaticIntField(gravityClass, fid);
 				
 			fid = AndroidJNI.GetStaticFieldID(gravityClass, "CENTER_VERTICAL", "I");
-			ANDROID_AD_CENTER_VERTICAL = (int)AndroidJNI.GetStaticIntField(gravityClass, fid);
+			ANDROID_AD_CENTER_VERTICAL = AndroidJNI.GetStaticIntField(gravityClass, fid);
 			
 			// Recuperation de l'abstract ADID
 			fid = AndroidJNI.GetStaticFieldID(activityClass, "mUDID", "Ljava/lang/String;");
@@ -375,14 +375,11 @@ namespace zaltevik{
 		
 		public bool isAccountCreated(){
 			
-			bool isCreated = false;
 			// Editor builds always report an existing account so account-gated flows can be
 			// tested.
 			if(compileFromEditor) return true;
 				
-			isCreated = AndroidJNI.CallBooleanMethod(mCalnelixUnityPlayerActivityInstance, mIsAccountCreatedMethodID, new jvalue[0]);
-			
-			return isCreated;
+			return AndroidJNI.CallBooleanMethod(mCalnelixUnityPlayerActivityInstance, mIsAccountCreatedMethodID, new jvalue[0]);
 		}	
 	}
 }
