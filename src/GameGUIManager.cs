@@ -76,12 +76,12 @@ public class GameGUIManager : ZaltevikGameGUIManager
 		// overlap slightly.
 		ZaltevikGUIImageButton homePopupFailButton = new ZaltevikGUIImageButton (mPanelPopupFail, new Vector2(0.4f,0.69f), new Vector2(0.1f,0.1f), texturePopupButtonHome, texturePopupButtonHomePressed, onHomeButtonPressed);		
 		ZaltevikGUIImageButton replayPopupFailButton = new ZaltevikGUIImageButton (mPanelPopupFail, new Vector2(0.47f,0.69f), new Vector2(0.1f,0.1f), texturePopupButtonReplay, texturePopupButtonReplayPressed, onReplayButtonPressed);
-		ZaltevikGUIImageButton facebookPopupFailButton = new ZaltevikGUIImageButton (mPanelPopupFail, new Vector2(0.15f,0.26f), new Vector2(0.2f,0.15f), textureSocialButtonFacebook, textureSocialButtonFacebookPressed, onFacebookButtonPressed);
-		ZaltevikGUIImageButton twitterPopupFailButton = new ZaltevikGUIImageButton (mPanelPopupFail, new Vector2(0.65f,0.23f), new Vector2(0.2f,0.15f), textureSocialButtonTwitter, textureSocialButtonTwitterPressed, onTwitterButtonPressed);
+		ZaltevikGUIImageButton facebookButton = new ZaltevikGUIImageButton (mPanelPopupFail, new Vector2(0.15f,0.26f), new Vector2(0.2f,0.15f), textureSocialButtonFacebook, textureSocialButtonFacebookPressed, onFacebookButtonPressed);
+		ZaltevikGUIImageButton twitterButton = new ZaltevikGUIImageButton (mPanelPopupFail, new Vector2(0.65f,0.23f), new Vector2(0.2f,0.15f), textureSocialButtonTwitter, textureSocialButtonTwitterPressed, onTwitterButtonPressed);
 		
 		// on actualise les position et taille des zones cliquables pour les mettre sur les boutons
-		facebookPopupFailButton.setTouchableRect(0.3f, 0.07f, 0.43f, 0.9f);
-		twitterPopupFailButton.setTouchableRect(0.3f, 0.07f, 0.43f, 0.9f);
+		facebookButton.setTouchableRect(0.3f, 0.07f, 0.43f, 0.9f);
+		twitterButton.setTouchableRect(0.3f, 0.07f, 0.43f, 0.9f);
 		
 		// ce que l'on veux afficher quand un niveau est reussi
 	    ZaltevikGUISprite backgroundSpritePopupSuccess = new ZaltevikGUISprite(mPanelPopupCongratulation, Vector3.zero,Vector3.one, texturePopupSpriteBackground);
@@ -89,17 +89,17 @@ public class GameGUIManager : ZaltevikGameGUIManager
 				
 	    // The next, replay and home buttons are spaced 0.07 apart, from 0.37 to 0.51, mirroring
 	    // the failed panel's layout.
-	    ZaltevikGUIImageButton nextPopupSucessButton = new ZaltevikGUIImageButton (mPanelPopupCongratulation, new Vector2(0.51f,0.69f), new Vector2(0.1f,0.1f), texturePopupButtonNext, texturePopupButtonNextPressed, onPopupNextButtonPressed);
+	    ZaltevikGUIImageButton nextPopupSuccessButton = new ZaltevikGUIImageButton (mPanelPopupCongratulation, new Vector2(0.51f,0.69f), new Vector2(0.1f,0.1f), texturePopupButtonNext, texturePopupButtonNextPressed, onPopupNextButtonPressed);
 	    ZaltevikGUIImageButton replaySuccessButton = new ZaltevikGUIImageButton (mPanelPopupCongratulation, new Vector2(0.44f,0.69f), new Vector2(0.1f,0.1f), texturePopupButtonReplay, texturePopupButtonReplayPressed, onReplayButtonPressed);
 	    ZaltevikGUIImageButton homePopupSuccessButton = new ZaltevikGUIImageButton (mPanelPopupCongratulation, new Vector2(0.37f,0.69f), new Vector2(0.1f,0.1f), texturePopupButtonHome, texturePopupButtonHomePressed, onHomeButtonPressed);
 	    // This is a second, separate pair of social buttons created on the congratulation panel.
 	    // The variables are reused only as local handles.
-	    facebookPopupFailButton = new ZaltevikGUIImageButton (mPanelPopupCongratulation, new Vector2(0.15f,0.26f), new Vector2(0.2f,0.15f), textureSocialButtonFacebook, textureSocialButtonFacebookPressed, onFacebookButtonPressed);
-		twitterPopupFailButton = new ZaltevikGUIImageButton (mPanelPopupCongratulation, new Vector2(0.65f,0.23f), new Vector2(0.2f,0.15f), textureSocialButtonTwitter, textureSocialButtonTwitterPressed, onTwitterButtonPressed);
+	    facebookButton = new ZaltevikGUIImageButton (mPanelPopupCongratulation, new Vector2(0.15f,0.26f), new Vector2(0.2f,0.15f), textureSocialButtonFacebook, textureSocialButtonFacebookPressed, onFacebookButtonPressed);
+		twitterButton = new ZaltevikGUIImageButton (mPanelPopupCongratulation, new Vector2(0.65f,0.23f), new Vector2(0.2f,0.15f), textureSocialButtonTwitter, textureSocialButtonTwitterPressed, onTwitterButtonPressed);
 		
 		// on actualise les position et taille des zones cliquables pour les mettre sur les boutons
-		facebookPopupFailButton.setTouchableRect(0.3f, 0.07f, 0.43f, 0.9f);
-		twitterPopupFailButton.setTouchableRect(0.3f, 0.07f, 0.43f, 0.9f);
+		facebookButton.setTouchableRect(0.3f, 0.07f, 0.43f, 0.9f);
+		twitterButton.setTouchableRect(0.3f, 0.07f, 0.43f, 0.9f);
 		
 		// panel contenant l'affichage des étoiles
 		ZaltevikGUIPanel panelEtoile = new ZaltevikGUIPanel(mPanelPopupCongratulation, new Vector2(0.39f,0.52f),  new Vector2(0.2f,0.15f));
